@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace GameScripts
+{
+    public class DamageMessage : MonoBehaviour
+    {
+        public int damage;
+    }
+}

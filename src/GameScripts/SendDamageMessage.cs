@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace GameScripts
+{
+    public abstract class SendDamageMessage : DamageMessage
+    {
+        public DamageMessageType messageName;
+
+    }
+}
