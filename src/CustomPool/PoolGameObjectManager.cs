@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using CustomMessage;
 using UnityEngine;
 
 namespace CustomPool
@@ -14,6 +15,7 @@ namespace CustomPool
             // Registered under poolName so it can be looked up by name; OnDestroy removes the same
             // entry.
             PoolManager.AddPool(poolName, this);
+            MessageManager.AddListener<PoolKey, Transform>(MessageName.PoolGameObjectDespawn, OnPoolGameObjectDespawn);
             for (int i = 0; i < listGameObjectPooling.Count; i++)
             {
                 listGameObjectPooling[i].Init(transform);
@@ -26,6 +28,13 @@ namespace CustomPool
         void OnDestroy()
         {
             PoolManager.RemovePool(poolName);
+            MessageManager.RemoveListener<PoolKey, Transform>(MessageName.PoolGameObjectDespawn, OnPoolGameObjectDespawn);
+        }
+
+        // Objects culled by message come back to the pool that holds their key.
+        void OnPoolGameObjectDespawn(PoolKey poolKey, Transform t)
+        {
+            if (dicGameObjectPool.ContainsKey((int)poolKey)) Despawn(poolKey, t);
         }
 
         public Transform Spawn(PoolKey poolKey, Vector3 pos, Vector3 scaleSize, bool isActive = true)

@@ -38,7 +38,7 @@ namespace GameScripts
         {
             base.OnDieState();
 
-            BasePool basePool = PoolManager.GetPool(PoolName.PoolEfx);
+            PoolGameObjectManager basePool = PoolManager.GetPool(PoolName.PoolEfx);
             basePool.Spawn(PoolKey.Efx_HorseMan_Die, m_Transform.position + Vector3.up, true);
         }
 
@@ -84,7 +84,7 @@ namespace GameScripts
         public void AttackSkill1()
         {
             bossSound.SkillSound(0, false);
-            BasePool basePool = PoolManager.GetPool(PoolName.PoolEnemy);
+            PoolGameObjectManager basePool = PoolManager.GetPool(PoolName.PoolEnemy);
             basePool.Spawn(PoolKey.HorseManBossSkill1, damageObjectSpawnPoint.position, true);
         }
     }

@@ -104,14 +104,14 @@ namespace GameScripts
             float y = _camTransform.position.y + UnityEngine.Random.Range(listRangeOffsetXAttackSkill1[rdOffsetY].x, listRangeOffsetXAttackSkill1[rdOffsetY].y);
             Vector3 spawnPos = new Vector3(x, y, 10);
 
-            BasePool basePool = PoolManager.GetPool(PoolName.PoolEnemy);
+            PoolGameObjectManager basePool = PoolManager.GetPool(PoolName.PoolEnemy);
             basePool.Spawn(PoolKey.LilithSkill1, spawnPos, true);
         }
 
         public void AttackSkill2()
         {
             bossSound.SkillSound(1, false);
-            BasePool basePool = PoolManager.GetPool(PoolName.PoolEnemy);
+            PoolGameObjectManager basePool = PoolManager.GetPool(PoolName.PoolEnemy);
             basePool.Spawn(PoolKey.LilithSkill2, damageObjectSpawnPoint.position, true);
         }
 

@@ -67,7 +67,7 @@ namespace GameScripts
 
         private void Despawn()
         {
-            BasePool basePool = PoolManager.GetPool(poolName);
+            PoolGameObjectManager basePool = PoolManager.GetPool(poolName);
             basePool.Despawn(poolKey, transform);
         }
 

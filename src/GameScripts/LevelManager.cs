@@ -353,7 +353,7 @@ namespace GameScripts
                     }
                     else if (GameController.instance.level == 0)
                     {
-                        currentState = LevelState.LevelRun;
+                        currentState = GameManager.instance.bonusItem.isSkipZone1 ? LevelState.WaitSpawnLevelPortal : LevelState.LevelRun;
                     }
                     break;
                 case GameState.GameRestart:

@@ -1,0 +1,13 @@
+namespace CustomMessage
+{
+    public enum MessageName
+    {
+        GameStateChange,
+        GameSpeedChange,
+        CollectItem,
+        HealingPlayer,
+        RebornPlayer,
+        SpawnEnemy,
+        PoolGameObjectDespawn
+    }
+}

@@ -1,0 +1,11 @@
+namespace CustomPool
+{
+    public enum PoolName
+    {
+        None,
+        PoolAllScene,
+        PoolEfx,
+        PoolEnemy,
+        PoolItem
+    }
+}

@@ -1,0 +1,10 @@
+namespace GameScripts
+{
+    public enum CollectiblesItemType
+    {
+        CoinItem,
+        HealthItem,
+        MagnetItem,
+        ShieldItem
+    }
+}

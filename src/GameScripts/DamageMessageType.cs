@@ -1,0 +1,8 @@
+namespace GameScripts
+{
+    public enum DamageMessageType
+    {
+        PlayerTakenDamage,
+        EnemyTakenDamage
+    }
+}

@@ -1,0 +1,20 @@
+namespace GameScripts
+{
+    public enum GameState
+    {
+        GameStart,
+        GameRestart,
+        PlayerDie,
+        PlayerReborn,
+        ClearStage,
+        ComeInPortal,
+        ComeOutPortal,
+        SwitchStage,
+        AwakeBoss,
+        StartBossBattle,
+        KilledBoss,
+        BossExplose,
+        GameEnd,
+        Play
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine.SceneManagement;
+
+namespace GameScripts
+{
+    public static class LoadingScene
+    {
+        public static void LoadScene(int sceneIndex)
+        {
+            SceneManager.LoadScene(sceneIndex);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace GameScripts
+{
+    public enum PlayerEffectType
+    {
+        Magnet,
+        ProtectByItem,
+        ProtectBySkill
+    }
+}

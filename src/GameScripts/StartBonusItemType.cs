@@ -1,0 +1,10 @@
+namespace GameScripts
+{
+    public enum StartBonusItemType
+    {
+        Shield,
+        Magnet,
+        Health,
+        SkipZone1
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameScripts
+{
+    public enum Swipe
+    {
+        None
+    }
+}

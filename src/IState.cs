@@ -1,0 +1,8 @@
+public interface IState
+{
+    void OnEnter();
+
+    void OnUpdate();
+
+    void OnExit();
+}

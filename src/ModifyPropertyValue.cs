@@ -1,0 +1,1 @@
+public delegate void ModifyPropertyValue(TrackingPropertyName name, ModifyType type, int value);

@@ -1,0 +1,7 @@
+public enum ModifyType
+{
+	ADD,
+	SET,
+	HIGHEST,
+	LOWEST
+}
