@@ -1,20 +1,17 @@
+// Host part (plays Unity's role, not the game's code): the four boss prefabs (order 0 Slender, 1 Medusa, 2 HorseMan,
+// 3 Lilith) that each zone's LevelManager instantiates, and the pooled parts they spawn (their death effects and shots)
+// for the game scene's pools. A boss lives under the camera rig (Camera.main's parent), so its places below are
+// rig-local; it stands with its transform at its feet, on layer 9 with its EnemyHealth.
 using System.Collections.Generic;
 using CustomPool;
 using GameScripts;
-using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>
-/// The four boss prefabs (order 0 Slender, 1 Medusa, 2 HorseMan, 3 Lilith) that each zone's LevelManager
-/// instantiates, and the pooled parts they spawn (their death effects and shots) for the game scene's pools.
-/// A boss lives under the camera rig (Camera.main's parent); its local positions below are rig-local, with the
-/// ground top at GroundLocalY. It stands with its transform at its feet, on layer 9 with its EnemyHealth.
-/// </summary>
 public static class Bosses
 {
 	// The bosses' hit boxes and shots sit on a layer no script tests (a layer-9 collider must carry EnemyHealth).
-	public const int EnemyAttackLayer = 12;
+	const int EnemyAttackLayer = 12;
 
 	// The ground top (world y = -3) seen from the camera rig (world y = 0).
 	const float GroundLocalY = -3f;
@@ -45,7 +42,6 @@ public static class Bosses
 	/// <summary>The boss prefab of a zone: 0 Slender, 1 Medusa, 2 HorseMan, 3 Lilith.</summary>
 	public static GameObject Get(int order)
 	{
-		if (_bosses == null || _bosses[order] == null) Register();
 		return _bosses[order];
 	}
 
@@ -55,7 +51,6 @@ public static class Bosses
 	/// </summary>
 	public static Transform PoolPrefab(PoolKey key)
 	{
-		if (_poolPrefabs == null || _poolPrefabs[key] == null) Register();
 		return _poolPrefabs[key];
 	}
 
@@ -64,7 +59,7 @@ public static class Bosses
 	static GameObject Slender()
 	{
 		BossSlender boss;
-		GameObject root = Boss("BossSlender", 30, out boss);
+		GameObject root = Boss("BossSlender", 40, out boss);
 		TypeA(boss);
 		boss.damageObjectSpawnPoint = Prefabs.Child(root.transform, "DamageObjectSpawnPoint", -1f, 2f).transform;
 		boss.skeletonAnimation.skeletonData.AddAnimation(boss.rangeAttackAnimationName, 1f, (boss.eventAttack, 0.5f));
@@ -74,7 +69,7 @@ public static class Bosses
 	static GameObject Medusa()
 	{
 		BossMedusa boss;
-		GameObject root = Boss("BossMedusa", 35, out boss);
+		GameObject root = Boss("BossMedusa", 45, out boss);
 		TypeA(boss);
 		boss.offsetRangeAttackPosY = GroundLocalY;
 		// The beams start at the eyes, one unit over the ground: they hit a hero that stays on the ground.
@@ -93,7 +88,7 @@ public static class Bosses
 	static GameObject HorseMan()
 	{
 		BossHorseMan boss;
-		GameObject root = Boss("BossHorseMan", 40, out boss);
+		GameObject root = Boss("BossHorseMan", 50, out boss);
 		TypeA(boss);
 		boss.offsetRangeAttackPosY = GroundLocalY;
 		boss.damageObjectSpawnPoint = Prefabs.Child(root.transform, "DamageObjectSpawnPoint", -1f, 1.5f).transform;
@@ -104,7 +99,7 @@ public static class Bosses
 	static GameObject Lilith()
 	{
 		BossLilith boss;
-		GameObject root = Boss("BossLilith", 45, out boss);
+		GameObject root = Boss("BossLilith", 60, out boss);
 		// She floats a little over the ground.
 		boss.rangeOffsetIdlePosY = new Vector2(GroundLocalY + 0.5f, GroundLocalY + 1f);
 		boss.damageObjectSpawnPoint = Prefabs.Child(root.transform, "DamageObjectSpawnPoint", -1f, 2f).transform;

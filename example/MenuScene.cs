@@ -5,7 +5,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Scene 0, the menu: the game-wide objects and the menu canvas with its panels, each with the
-/// inspector values its scripts expect. Buttons and toggles are named after their fields.
+/// inspector values its scripts expect. Buttons and toggles are named after their fields, except
+/// PanelUpgrade.btOpen, the main menu's btUpgrade; hero toggles are tg + PlayerName, shop toggles tg + StartBonusItemType.
 /// </summary>
 public static class MenuScene
 {
@@ -47,8 +48,8 @@ public static class MenuScene
 
 		// Settings and credit above the main menu.
 		var topMenu = Add<PanelTopMenu>("PanelTopMenu", canvas);
-		topMenu.cvgSetting = TopPanel("cvgSetting", topMenu, "Settings: sound on");
-		topMenu.cvgCredit = TopPanel("cvgCredit", topMenu, "Credits: made with the console host");
+		topMenu.cvgSetting = TopPanel("cvgSetting", topMenu, "Settings");
+		topMenu.cvgCredit = TopPanel("cvgCredit", topMenu, "Credits");
 
 		var intro = Add<PanelIntroduce>("PanelIntroduce", canvas);
 		intro.rtfTouchPlay = Add<RectTransform>("rtfTouchPlay", intro.transform);

@@ -129,6 +129,7 @@ namespace GameScripts
             switch (gameState)
             {
                 case GameState.AwakeBoss:
+                    if (!isBossAlive) break;
                     m_Transform.localPosition = localSpawnPos;
                     gameObject.SetActive(true);
                     fsm.EnterState(appearState);

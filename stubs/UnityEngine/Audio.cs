@@ -8,18 +8,10 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public bool loop;
-		bool playing;
-		bool paused;
-
-		// From Play until Stop (clips have no length here); false while paused.
-		public bool isPlaying { get { return playing && !paused; } }
 
 		public void Play()
 		{
-			if (clip == null) return;
-			playing = true;
-			paused = false;
-			Log(clip, loop ? " (loop)" : "");
+			if (clip != null) Log(clip, loop ? " (loop)" : "");
 		}
 
 		public void PlayOneShot(AudioClip oneShot)
@@ -27,9 +19,9 @@ namespace UnityEngine
 			if (oneShot != null) Log(oneShot, "");
 		}
 
-		public void Stop() { playing = false; paused = false; }
-		public void Pause() { paused = true; }
-		public void UnPause() { paused = false; }
+		public void Stop() { }
+		public void Pause() { }
+		public void UnPause() { }
 
 		void Log(AudioClip played, string note) { Debug.Log("[sound] " + played.name + note); }
 	}

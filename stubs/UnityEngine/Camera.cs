@@ -6,13 +6,17 @@ namespace UnityEngine
 		public float orthographicSize = 5f;
 		public float aspect = 16f / 9f;
 
-		// The first live, active and enabled camera.
+		static Camera found;
+
+		// The first live, active and enabled camera (kept while it stays so).
 		public static Camera main
 		{
 			get
 			{
+				if (found != null && found.enabled && found.gameObject.activeInHierarchy) return found;
+				found = null;
 				foreach (Camera c in Object.FindObjectsOfType<Camera>())
-					if (c.enabled) return c;
+					if (c.enabled) return found = c;
 				return null;
 			}
 		}

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's GameObject (not Unity's code): a named object with a Transform and components,
-// active state and layer. Making a component active runs Awake/OnEnable at once; an object the host marks as an
-// asset (Engine.NewPrefab) stays inert until Instantiate copies it.
+// active state and layer. Making a component active runs Awake/OnEnable at once (while a scene is being built: when
+// the build ends); an object the host marks as an asset (Engine.NewPrefab) stays inert until Instantiate copies it.
 using System;
 using System.Collections.Generic;
 

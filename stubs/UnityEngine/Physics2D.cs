@@ -139,10 +139,11 @@ namespace UnityEngine
 		{
 			RaycastHit2D best = new RaycastHit2D();
 			Vector2 dir = direction.normalized;
+			bool ray = halfSize.x == 0f && halfSize.y == 0f;
 			float bestT = float.PositiveInfinity;
 			foreach (Shape s in Colliders(layerMask))
 			{
-				float t = s.circle && halfSize == Vector2.zero
+				float t = s.circle && ray
 					? RayCircle(origin, dir, s.center, s.radius)
 					: RayBox(origin, dir, s.center, s.half + halfSize);
 				if (t < 0f || t > distance || t >= bestT) continue;
@@ -151,7 +152,7 @@ namespace UnityEngine
 				best.distance = t;
 				Vector2 at = origin + dir * t;
 				best.point = s.circle ? s.center + (at - s.center).normalized * s.radius : ClosestPointOnBox(at, s);
-				if (halfSize == Vector2.zero) best.point = at;
+				if (ray) best.point = at;
 			}
 			return best;
 		}

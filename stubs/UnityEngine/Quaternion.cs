@@ -10,11 +10,6 @@ namespace UnityEngine
 
 		public static Quaternion identity { get { return new Quaternion(); } }
 
-		public static Quaternion Euler(float x, float y, float z)
-		{
-			return Euler(new Vector3(x, y, z));
-		}
-
 		public static Quaternion Euler(Vector3 euler)
 		{
 			Quaternion q = new Quaternion();
@@ -28,11 +23,6 @@ namespace UnityEngine
 			float a = q.eulerAngles.z * Mathf.Deg2Rad;
 			float c = Mathf.Cos(a), s = Mathf.Sin(a);
 			return new Vector3(v.x * c - v.y * s, v.x * s + v.y * c, v.z);
-		}
-
-		public static Quaternion operator *(Quaternion a, Quaternion b)
-		{
-			return Euler(a.eulerAngles + b.eulerAngles);
 		}
 	}
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public int sortingLayerID;
 		[SerializeField] Material shared;
 

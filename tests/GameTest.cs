@@ -1,0 +1,42 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from a reset engine, an empty save file and the menu scene, built by the host's own builders.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+	readonly string saveFile = Path.Combine(Path.GetTempPath(), "runner-test-" + Guid.NewGuid().ToString("N") + ".json");
+
+	protected GameTest()
+	{
+		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", saveFile);
+		Host.Setup();
+		PlayerPrefs.DeleteAll();
+		Engine.LoadScene(0);
+	}
+
+	public void Dispose()
+	{
+		Engine.Reset();
+		File.Delete(saveFile);
+	}
+
+	/// <summary>Plays typed commands as a player would.</summary>
+	protected static void Play(params string[] commands)
+	{
+		foreach (string command in commands) Host.Command(command);
+	}
+
+	/// <summary>Saves and reads the save file again, as a new launch does.</summary>
+	protected static void Relaunch()
+	{
+		Engine.Quit();
+		Host.Setup();
+		Engine.LoadScene(0);
+	}
+}
