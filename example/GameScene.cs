@@ -250,6 +250,7 @@ public static class GameScene
 	static Transform Portal(int zone, bool tutorial)
 	{
 		GameObject portal = Host.Make(tutorial || zone >= Zones.Length ? "EndPortal" : "LevelPortal");
+		portal.layer = Prefabs.PortalLayer;
 		portal.transform.position = new Vector3(0f, GroundY, 0f);
 		Prefabs.Sprite(portal);
 		Prefabs.Box(portal, 1.5f, 6f, 0f, 3f, true);
@@ -276,6 +277,7 @@ public static class GameScene
 			Prefabs.CoinRow(bonus, 6f + 9f * i, GroundY + 0.5f, 6, 0.8f, i % 2 == 0 ? 0f : 2.5f);
 		}
 		GameObject end = Prefabs.Child(bonus, "EndBonusZonePortal", 55f, GroundY, typeof(EndBonusZonePortal));
+		end.layer = Prefabs.PortalLayer;
 		Prefabs.Box(end, 1f, 8f, 0f, 4f, true);
 	}
 	#endregion

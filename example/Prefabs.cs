@@ -11,7 +11,7 @@ using Spine.Unity;
 public static class Prefabs
 {
 	// Layers (GAPS.md "Layers"): solid ground and ledges 8 (the heroes' groundLayerMask), enemies 9.
-	public const int GroundLayer = 8, EnemyLayer = 9;
+	public const int GroundLayer = 8, EnemyLayer = 9, PlayerLayer = 10, PortalLayer = 14;
 
 	// The pooled prefabs by key and the pool that holds them; rebuilt by RegisterAll after each Engine.Reset.
 	public static readonly Dictionary<PoolKey, GameObject> pooled = new Dictionary<PoolKey, GameObject>();
@@ -21,6 +21,11 @@ public static class Prefabs
 	{
 		pooled.Clear();
 		poolOf.Clear();
+		// Project settings: portals meet only the hero's layer.
+		for (int layer = 0; layer < 32; layer++)
+		{
+			Physics2D.IgnoreLayerCollision(PortalLayer, layer, layer != PlayerLayer);
+		}
 		Heroes.Register();
 		Bosses.Register();
 

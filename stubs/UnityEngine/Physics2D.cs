@@ -10,6 +10,13 @@ namespace UnityEngine
 	public static class Physics2D
 	{
 		public static Vector2 gravity = new Vector2(0f, -9.81f);
+		static readonly bool[,] ignored = new bool[32, 32];
+
+		// The layer collision matrix (project settings): ignored layer pairs get no trigger messages.
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			ignored[layer1, layer2] = ignored[layer2, layer1] = ignore;
+		}
 
 		struct Shape
 		{
@@ -251,6 +258,7 @@ namespace UnityEngine
 					Shape a = all[i], b = all[j];
 					if (!a.collider.isTrigger && !b.collider.isTrigger) continue;
 					if ((a.body == null && b.body == null) || ReferenceEquals(a.body, b.body)) continue;
+					if (ignored[a.collider.gameObject.layer, b.collider.gameObject.layer]) continue;
 					if (Overlap(a, b)) now.Add(new Pair(a.collider, b.collider));
 				}
 
