@@ -51,6 +51,14 @@ namespace CustomMessage
             }
         }
 
+        public static void Broadcast<T1, T2, T3>(MessageName name, T1 arg1, T2 arg2, T3 arg3)
+        {
+            foreach (Action<T1, T2, T3> listener in Listeners<Action<T1, T2, T3>>(name))
+            {
+                if (IsListening(name, listener)) listener(arg1, arg2, arg3);
+            }
+        }
+
         private static void Add(MessageName name, Delegate listener)
         {
             List<Delegate> list;

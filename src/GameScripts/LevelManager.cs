@@ -283,7 +283,7 @@ namespace GameScripts
         {
             _isCanSpawnSpecialItem = false;
             spawnPosItem.Set(m_Cam.position.x + camSizeX + offsetSpawnX, postYSpawnPlatform, 0f);
-            CustomPool.PoolManager.GetPool(CustomPool.PoolName.PoolItem).Spawn(CustomPool.PoolKey.SoulBox, spawnPosItem, true);
+            CustomPool.PoolManager.GetPool(CustomPool.PoolName.PoolItem).Spawn(specialItemSetting.poolKey, spawnPosItem, true);
         }
 
         void SpawnItemChecking()

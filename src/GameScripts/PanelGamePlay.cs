@@ -303,6 +303,7 @@ public class PanelGamePlay : MonoBehaviour {
 
     void OnGameStateChange(GameState gameState) {
         switch (gameState) {
+            case GameState.GameStart:
             case GameState.Play:
                 isShowing = true;
                 break;
