@@ -11,6 +11,12 @@ namespace GameScripts
         NINJUTSU,
         SHURIKEN,
         RAGE,
-        FEAST
+        FEAST,
+        // The heroes' base attacks, so that each keeps its own upgrade level.
+        RAVENATTACK,
+        EDGERATTACK,
+        THORATTACK,
+        KENSHINATTACK,
+        WORGENATTACK
     }
 }
