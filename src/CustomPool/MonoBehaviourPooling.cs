@@ -45,6 +45,7 @@ namespace CustomPool
             T obj = null;
             if (_listObjects.Count > 0)
             {
+                // Takes the last entry, so the most recently returned object is reused first.
                 obj = _listObjects[_listObjects.Count - 1];
                 _listObjects.RemoveAt(_listObjects.Count - 1);
                 obj.gameObject.SetActive(isActive);
@@ -60,6 +61,7 @@ namespace CustomPool
         public void Despawn(T obj)
         {
             obj.gameObject.SetActive(false);
+            // An object already back in the pool is not listed twice.
             if (!_listObjects.Contains(obj)) _listObjects.Add(obj);
         }
     }
