@@ -69,6 +69,7 @@ namespace GameScripts
 
         protected override void UseSkill1()
 		{
+            if(!IsCanUseSkill1()) return;
             base.UseSkill1();
             playerController.skeletonAnimation.state.SetAnimation(6, animationAttackSkill1, true);
             CustomMessage.MessageManager.Broadcast<float, bool>(CustomMessage.MessageName.GameSpeedChange, 1.5f, true);
@@ -82,6 +83,7 @@ namespace GameScripts
 
         protected override void UseSkill2()
 		{
+			if(!IsCanUseSkill2()) return;
 			base.UseSkill2();
             SpawnSkill2();
 		}

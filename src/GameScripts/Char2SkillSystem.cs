@@ -61,6 +61,7 @@ namespace GameScripts
 
         protected override void UseSkill1()
 		{
+			if(!IsCanUseSkill1()) return;
 			base.UseSkill1();
 			ptcsEfxSkill2.Play();
 		}

@@ -136,6 +136,8 @@ namespace GameScripts
         public static void SetUnlockedPlayer(PlayerName playerName, bool isUnlocked)
         {
             SaveInt(keyUnlocked + playerName, isUnlocked ? 1 : 0);
+            // Heroes are unlocked on the hero screen while chosen there, so the unlocked hero is the one played.
+            if (isUnlocked) SetChoosedPlayer(playerName);
         }
 
         /// <summary>
