@@ -1,5 +1,8 @@
 using System;
+using System.Collections;
 using System.IO;
+using System.Reflection;
+using CustomMessage;
 using UnityEngine;
 using Xunit;
 
@@ -16,6 +19,8 @@ public abstract class GameTest : IDisposable
 	{
 		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", saveFile);
 		Host.Setup();
+		// Listeners that objects of an earlier test never removed (as Unity's process would end) are dropped.
+		((IDictionary)typeof(MessageManager).GetField("dicListeners", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		PlayerPrefs.DeleteAll();
 		Engine.LoadScene(0);
 	}
