@@ -129,7 +129,6 @@ namespace GameScripts
             switch (gameState)
             {
                 case GameState.AwakeBoss:
-                    if (!isBossAlive) break;
                     m_Transform.localPosition = localSpawnPos;
                     gameObject.SetActive(true);
                     fsm.EnterState(appearState);
@@ -141,6 +140,8 @@ namespace GameScripts
                         fsm.ChangeState(waitState);
                     }
                     break;
+                // A zone's boss is kept across scene loads under the camera rig; it leaves with its zone.
+                case GameState.SwitchStage:
                 case GameState.GameRestart:
                     Destroy(gameObject);
                     break;
