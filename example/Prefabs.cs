@@ -11,7 +11,7 @@ using Spine.Unity;
 public static class Prefabs
 {
 	// Layers (GAPS.md "Layers"): solid ground and ledges 8 (the heroes' groundLayerMask), enemies 9.
-	public const int GroundLayer = 8, EnemyLayer = 9, PlayerLayer = 10, PortalLayer = 14;
+	public const int GroundLayer = 8, EnemyLayer = 9, PlayerLayer = 10, PortalLayer = 14, SoulBoxLayer = 16;
 
 	// The pooled prefabs by key and the pool that holds them; rebuilt by RegisterAll after each Engine.Reset.
 	public static readonly Dictionary<PoolKey, GameObject> pooled = new Dictionary<PoolKey, GameObject>();
@@ -25,6 +25,7 @@ public static class Prefabs
 		for (int layer = 0; layer < 32; layer++)
 		{
 			Physics2D.IgnoreLayerCollision(PortalLayer, layer, layer != PlayerLayer);
+			Physics2D.IgnoreLayerCollision(SoulBoxLayer, layer, layer != PlayerLayer);
 		}
 		Heroes.Register();
 		Bosses.Register();
@@ -215,6 +216,7 @@ public static class Prefabs
 	static void SoulBox()
 	{
 		GameObject prefab = NewPooled(PoolName.PoolItem, PoolKey.SoulBox);
+		prefab.layer = SoulBoxLayer;
 		GameObject box = Child(prefab.transform, "gojSoulBox", 0f, 0.5f);
 		Sprite(box);
 		SoulBox soulBox = prefab.AddComponent<SoulBox>();

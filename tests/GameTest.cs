@@ -18,9 +18,7 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", saveFile);
-		Host.Setup();
-		// Listeners that objects of an earlier test never removed (as Unity's process would end) are dropped.
-		((IDictionary)typeof(MessageManager).GetField("dicListeners", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+		NewProcess();
 		PlayerPrefs.DeleteAll();
 		Engine.LoadScene(0);
 	}
@@ -41,7 +39,14 @@ public abstract class GameTest : IDisposable
 	protected static void Relaunch()
 	{
 		Engine.Quit();
-		Host.Setup();
+		NewProcess();
 		Engine.LoadScene(0);
+	}
+
+	// A new launch: the host set up again, and no listener left from objects that never removed theirs.
+	static void NewProcess()
+	{
+		Host.Setup();
+		((IDictionary)typeof(MessageManager).GetField("dicListeners", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 	}
 }
