@@ -206,7 +206,7 @@ public class SpriteAnimator : MonoBehaviour
 		{
 			currentAnimation = anim;
 			FlipTo(flipX, flipY);
-			spriteRenderer.sprite = currentAnimation.frames[currentFrame];
+			spriteRenderer.sprite = currentAnimation.frames[startFrame];
 
 			isLoop = anim.isLoop;
 			_timer = 0;
@@ -219,6 +219,7 @@ public class SpriteAnimator : MonoBehaviour
 			_endFrame = startFrame <= 0 ? _frameCount - 1 : startFrame - 1;
 
 			_isPlaying = true;
+			isPlayNewAnimation = true;
 		}
 		else
 		{

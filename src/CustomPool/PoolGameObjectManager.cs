@@ -31,10 +31,10 @@ namespace CustomPool
             MessageManager.RemoveListener<PoolKey, Transform>(MessageName.PoolGameObjectDespawn, OnPoolGameObjectDespawn);
         }
 
-        // Objects culled by message come back to the pool that holds their key.
+        // Objects culled by message come back to the pool that holds them.
         void OnPoolGameObjectDespawn(PoolKey poolKey, Transform t)
         {
-            if (dicGameObjectPool.ContainsKey((int)poolKey)) Despawn(poolKey, t);
+            if (dicGameObjectPool.ContainsKey((int)poolKey) && t.parent == transform) Despawn(poolKey, t);
         }
 
         public Transform Spawn(PoolKey poolKey, Vector3 pos, Vector3 scaleSize, bool isActive = true)

@@ -52,6 +52,8 @@ namespace GameScripts
                 Singleton<AdmobAds>.Instance.RequestInterstitial();
             }
             yield return new WaitForSeconds(0.25f);
+            // The next zone builds its quests from the save, so this zone's progress is saved first.
+            GameController.instance.SaveGameData();
             SceneManager.LoadScene(nextZone);
         }
     }
