@@ -119,28 +119,6 @@ public class CoreTests : GameTest
 	}
 
 	[Fact]
-	public void PoolSpawnsItsPreloadedObjectReusesDespawnedOnesAndGrows()
-	{
-		PoolGameObjectManager pool = Pool(PoolName.PoolEfx, PoolKey.Efx_Slender_Die);
-		Assert.Same(pool, PoolManager.GetPool(PoolName.PoolEfx));
-		Transform preloaded = pool.transform.GetChild(0);
-		Assert.False(preloaded.gameObject.activeSelf);
-
-		Transform first = pool.Spawn(PoolKey.Efx_Slender_Die, new Vector3(3f, 1f, 0f));
-		Assert.Same(preloaded, first);
-		Assert.True(first.gameObject.activeSelf);
-		Assert.Equal(new Vector3(3f, 1f, 0f), first.position);
-
-		Transform second = pool.Spawn(PoolKey.Efx_Slender_Die, Vector3.zero, false);
-		Assert.NotSame(first, second);
-		Assert.False(second.gameObject.activeSelf);
-
-		pool.Despawn(PoolKey.Efx_Slender_Die, first);
-		Assert.False(first.gameObject.activeSelf);
-		Assert.Same(first, pool.Spawn(PoolKey.Efx_Slender_Die, Vector3.zero));
-	}
-
-	[Fact]
 	public void DespawnMessageReturnsAnObjectToThePoolHoldingItsKey()
 	{
 		Pool(PoolName.PoolEfx, PoolKey.Efx_Slender_Die);

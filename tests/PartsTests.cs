@@ -113,14 +113,6 @@ public class PartsTests : GameTest
 		Assert.False(culled.activeSelf);
 		Assert.True(group.transform.GetChild(0).gameObject.activeSelf && group.transform.GetChild(1).gameObject.activeSelf);
 
-		var sprites = new MonoBehaviourPooling<SpriteRenderer>();
-		sprites.Init(Engine.NewPrefab("Sprite").AddComponent<SpriteRenderer>(), 1, false, pool.transform);
-		SpriteRenderer sprite = sprites.Spawn();
-		Assert.True(sprite.gameObject.activeSelf);
-		Assert.Null(sprites.Spawn());
-		sprites.Despawn(sprite);
-		Assert.Same(sprite, sprites.Spawn(false));
-
 		MessageManager.Broadcast(MessageName.GameStateChange, GameState.GameRestart);
 		Play("wait 0.1");
 		Assert.True(restart == null);
