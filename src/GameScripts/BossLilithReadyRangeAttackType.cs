@@ -25,7 +25,7 @@ namespace GameScripts
             base.OnUpdate();
             if (Vector2.Distance(controller.m_Transform.localPosition, controller.localIdlePos) <= 0.1f)
             {
-                // Any value other than type1 leads to the second range attack.
+                // Any value other than RangeAttackType1 leads to the second range attack.
                 if (controller.currentAttackType == BossLilith.AttackType.RangeAttackType1)
                 {
                     controller.fsm.ChangeState(controller.stateRangeAttack1);
