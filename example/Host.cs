@@ -106,12 +106,12 @@ public static class Host
 	}
 
 	/// <summary>
-	/// A QuestManager on go with the quests of Resources/QuestData; call it inside a scene build,
-	/// so that its Awake finds the quests.
+	/// A QuestManager on go with its own copy of the quests of Resources/QuestData, as each scene brings its own;
+	/// call it inside a scene build, so that its Awake finds the quests.
 	/// </summary>
 	public static QuestManager AddQuestManager(GameObject go)
 	{
-		var data = Resources.Load<QuestData>("QuestData");
+		var data = Object.Instantiate(Resources.Load<QuestData>("QuestData"));
 		var manager = go.AddComponent<QuestManager>();
 		manager.listTotalValueTracking = data.listTotalValueTracking;
 		manager.listQuest = data.listQuest;

@@ -145,7 +145,7 @@ public class SpriteAnimator : MonoBehaviour
 			_timer -= _delay;
 
 			currentFrame++;
-			if (currentFrame > _endFrame)
+			if (currentFrame == _endFrame + 1)
 			{
 				currentFrame = _startFrame;
 				isPlayNewAnimation = false;

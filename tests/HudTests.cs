@@ -75,6 +75,9 @@ public class HudTests : GameTest
 		Play("click btResume", "wait 1");
 		Assert.True(game.metterRun > run);
 
+		Play("click btPause", "click btPause", "key Escape", "click btResume");
+		Assert.Equal(1f, Time.timeScale);
+
 		Engine.Pause(true);
 		Assert.Equal(0f, Time.timeScale);
 		Play("click btRestart", "wait 1");
@@ -114,6 +117,29 @@ public class HudTests : GameTest
 		QuestManager.instance.SaveData();
 		Relaunch();
 		Assert.Equal(QuestName.Quest2, QuestManager.instance.currentTrackingQuest.questName);
+	}
+
+	[Fact]
+	public void OneRunQuestStartsFromZeroInEachRun()
+	{
+		for (int q = 0; q < 2; q++)
+		{
+			Quest done = QuestManager.instance.listQuest[q];
+			foreach (SubQuest sub in done.listSubQuest)
+			{
+				foreach (TrackingProperty property in sub.listProperty) property.currentValue = property.completeValue;
+				sub.isComplete = true;
+			}
+			done.SaveData(true);
+		}
+		StartRun();
+		Assert.Equal(QuestName.Quest3, QuestManager.instance.currentTrackingQuest.questName);
+		QuestManager.modifyPropertyValue(TrackingPropertyName.KillMonsterCount, ModifyType.ADD, 2);
+		Assert.Equal(2, QuestManager.instance.currentTrackingQuest.listSubQuest[2].listProperty[0].currentValue);
+
+		Play("click btPause", "click btHome", "wait 1", "click btFight", "click PanelStartGameShop/btFight", "wait 1", "click btPause");
+		Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
+		Assert.Contains("(0/15)", GamePlayUIController.instance.questInfo.txtQuestInfo.text);
 	}
 
 	[Fact]

@@ -81,6 +81,12 @@ public class MenuTests : GameTest
 		Assert.Equal(10, PlayerPrefManager.GetCurrentHealth(PlayerName.Edger));
 		Assert.Equal(1000, PlayerPrefManager.GetCoin());
 
+		// With 200 gems the popup trades them for the 4000 coins missing, and the screen shows the new counts.
+		PlayerPrefManager.SetGem(200);
+		Play("click btUpgradeHealth");
+		Assert.Equal(new[] { "5000", "0" }, new[] { panel.txtCoin.text, panel.txtGem.text });
+		Assert.Equal(5000, PlayerPrefManager.GetCoin());
+
 		Play("toggle tgThor");
 		Assert.Contains("failed", Invoke(panel.btUnlockByMoney));
 		Assert.False(PlayerPrefManager.CheckUnlockedPlayer(PlayerName.Thor));
@@ -96,6 +102,7 @@ public class MenuTests : GameTest
 		PanelStartGameShop shop = MainMenuUIController.instance.pnlMainMenu.pnlStartGameShop;
 		Play("click btTouchToPlay", "wait 2", "click btFight", "click btWatchAdsGetCoin", "toggle tgShield", "toggle tgMagnet");
 		Assert.Equal(2000, PlayerPrefManager.GetCoin());
+		Assert.Equal("2000", MainMenuUIController.instance.pnlUpgrade.txtCoin.text);
 		Assert.Equal("1000", shop.txtTotalCost.text);
 		Assert.False(shop.btWatchAdsGetCoin.gameObject.activeSelf);
 

@@ -221,6 +221,26 @@ public class PartsTests : GameTest
 		Play("wait 1");
 		Assert.False(animator.isPlaying);
 		Assert.True(animator.IsPlaying("hit"));
+
+		// Started at frame 1: "run" goes 1, 2, 0 and loops; "hit" goes 4, 3 and stops.
+		Assert.Equal(new[] { 1, 2, 0, 1, 2, 0, 1 }, Frames(animator, frames, "run", 7));
+		Assert.Equal(new[] { 4, 3, 4 }, Frames(animator, frames, "hit", 5));
+		Assert.False(animator.isPlaying);
+	}
+
+	// The frames (indexes into 'frames') shown after ForcePlay(name, 1), one entry a change, until 'count' changes or 200 frames.
+	static int[] Frames(SpriteAnimator animator, Sprite[] frames, string name, int count)
+	{
+		animator.ForcePlay(animator.GetAnimation(name), 1);
+		SpriteRenderer renderer = animator.GetComponent<SpriteRenderer>();
+		var shown = new System.Collections.Generic.List<int> { Array.IndexOf(frames, renderer.sprite) };
+		for (int i = 0; i < 200 && shown.Count < count; i++)
+		{
+			Engine.Frame();
+			int index = Array.IndexOf(frames, renderer.sprite);
+			if (index != shown[shown.Count - 1]) shown.Add(index);
+		}
+		return shown.ToArray();
 	}
 
 	[Fact]

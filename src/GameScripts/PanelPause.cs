@@ -26,7 +26,9 @@ namespace GameScripts
         {
             base.OnShow();
 
-            _timeScale = Time.timeScale;
+            // A second pause while the panel is open keeps the time scale saved by the first.
+            if (!gameObject.activeSelf)
+                _timeScale = Time.timeScale;
             Time.timeScale = 0;
             CameraController.instance.PauseVibrationShakeEvent();
             if (AudioController.audioPause != null)

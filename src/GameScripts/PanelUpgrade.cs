@@ -84,6 +84,7 @@ namespace GameScripts
         {
             txtCoin.text = PlayerPrefManager.GetCoin().ToString();
             txtGem.text = PlayerPrefManager.GetGem().ToString();
+            GameManager.onCoinChange += OnCoinChange;
 
             btUpgradeBaseAttack.onClick.AddListener(() => { OnUpgradeClick(0); });
             btUpgradeSkill1.onClick.AddListener(() => { OnUpgradeClick(1); });
@@ -111,6 +112,18 @@ namespace GameScripts
             gojMaxUpgrade1.GetComponentsInChildren<Text>(true)[0].text = "最大";
             gojMaxUpgrade2.GetComponentsInChildren<Text>(true)[0].text = "最大";
             gojMaxUpgradeHealth.GetComponentsInChildren<Text>(true)[0].text = "最大";
+        }
+
+        private void OnDestroy()
+        {
+            GameManager.onCoinChange -= OnCoinChange;
+        }
+
+        // Coins bought with gems or got elsewhere (the start shop's ad coins).
+        private void OnCoinChange(int coin)
+        {
+            txtCoin.text = coin.ToString();
+            txtGem.text = PlayerPrefManager.GetGem().ToString();
         }
 
         private void Update()
