@@ -76,7 +76,7 @@ public class MenuTests : GameTest
 		Assert.Equal(1000, PlayerPrefManager.GetCoin());
 		Assert.Equal("1000", panel.txtCoin.text);
 
-		// 3000 more coins cost 150 gems; 50 are too few: nothing changes.
+		// 4000 more coins cost 200 gems; 50 are too few: nothing changes.
 		Assert.Contains("Not enough coins", Log("click btUpgradeHealth"));
 		Assert.Equal(10, PlayerPrefManager.GetCurrentHealth(PlayerName.Edger));
 		Assert.Equal(1000, PlayerPrefManager.GetCoin());
