@@ -35,6 +35,23 @@ public abstract class GameTest : IDisposable
 		foreach (string command in commands) Host.Command(command);
 	}
 
+	/// <summary>Runs commands and returns what they logged.</summary>
+	protected static string Log(params string[] commands)
+	{
+		return Capture(() => Play(commands));
+	}
+
+	/// <summary>Runs act and returns what it logged (sounds, popups, ads).</summary>
+	protected static string Capture(Action act)
+	{
+		TextWriter console = Console.Out;
+		var log = new StringWriter();
+		Console.SetOut(log);
+		try { act(); }
+		finally { Console.SetOut(console); }
+		return log.ToString();
+	}
+
 	/// <summary>Saves and reads the save file again, as a new launch does.</summary>
 	protected static void Relaunch()
 	{

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using GameScripts;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -22,17 +21,6 @@ public class HudTests : GameTest
 		Play("tap", "click btFight");
 		Play(shop);
 		Play("click btFight", "wait 1");
-	}
-
-	// What the commands print (the log: sounds, popups, ads).
-	static string Log(params string[] commands)
-	{
-		TextWriter old = Console.Out;
-		var sw = new StringWriter();
-		Console.SetOut(sw);
-		try { Play(commands); }
-		finally { Console.SetOut(old); }
-		return sw.ToString();
 	}
 
 	[Fact]

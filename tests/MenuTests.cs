@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using GameScripts;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -186,25 +185,9 @@ public class MenuTests : GameTest
 		Assert.Equal(PlayerName.Edger, GameManager.instance.playingCharacter);
 	}
 
-	/// <summary>Runs commands and returns what they logged.</summary>
-	internal static string Log(params string[] commands)
-	{
-		return Capture(() => Play(commands));
-	}
-
 	/// <summary>Clicks a button that the game keeps hidden from the host and returns what it logged.</summary>
 	internal static string Invoke(UnityEngine.UI.Button button)
 	{
 		return Capture(button.onClick.Invoke);
-	}
-
-	static string Capture(Action act)
-	{
-		TextWriter console = Console.Out;
-		var log = new StringWriter();
-		Console.SetOut(log);
-		try { act(); }
-		finally { Console.SetOut(console); }
-		return log.ToString();
 	}
 }

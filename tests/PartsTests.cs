@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using CustomMessage;
 using CustomPool;
 using DigitalRuby.LightningBolt;
@@ -66,16 +65,6 @@ public class PartsTests : GameTest
 			new SpriteAnimator.SprAnimation { name = "hit", frames = new[] { frames[3], frames[4] }, fps = 10, isLoop = false }
 		};
 		return animator;
-	}
-
-	static string Log(Action action)
-	{
-		TextWriter old = Console.Out;
-		var sw = new StringWriter();
-		Console.SetOut(sw);
-		try { action(); }
-		finally { Console.SetOut(old); }
-		return sw.ToString();
 	}
 
 	[Fact]
@@ -249,7 +238,7 @@ public class PartsTests : GameTest
 		SoundPlay sound = null;
 		PlayerSound player = null;
 		BossSound boss = null;
-		string log = Log(() => Build(() =>
+		string log = Capture(() => Build(() =>
 		{
 			sound = Prefabs.Sound<SoundPlay>(Make("Sound", 0f, 0f), "click");
 			Prefabs.Sound<MusicPlay>(Make("Music", 0f, 0f), "music");
@@ -265,7 +254,7 @@ public class PartsTests : GameTest
 			boss.listClipSkillAttack = Prefabs.Clips("laser");
 		}));
 		Assert.Contains("[sound] music (loop)", log);
-		log = Log(() =>
+		log = Capture(() =>
 		{
 			Play("wait 0.1");
 			player.PlayerRun();
@@ -281,15 +270,15 @@ public class PartsTests : GameTest
 		try
 		{
 			AudioController.soundEfxVolume = 0f;
-			log = Log(() => { boss.HurtSound(); boss.SkillSound(0, true); });
+			log = Capture(() => { boss.HurtSound(); boss.SkillSound(0, true); });
 			Assert.DoesNotContain("boss_hurt", log);
 			Assert.Contains("[sound] laser (loop)", log);
 			AudioController.isAudioEnable = false;
 			AudioController.soundEfxVolume = 1f;
-			Assert.DoesNotContain("[sound]", Log(() => { sound.PlayOneShot(0); sound.Play(0); player.PlayerRun(); }));
+			Assert.DoesNotContain("[sound]", Capture(() => { sound.PlayOneShot(0); sound.Play(0); player.PlayerRun(); }));
 			AudioController.isAudioEnable = true;
 			sound.gameObject.SetActive(false);
-			Assert.DoesNotContain("[sound]", Log(() => sound.Play(0)));
+			Assert.DoesNotContain("[sound]", Capture(() => sound.Play(0)));
 		}
 		finally
 		{

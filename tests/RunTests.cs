@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using CustomPool;
@@ -53,16 +52,6 @@ public class RunTests : GameTest
 		Transform c = p.GetComponentsInChildren<Transform>(true).First(t => t.name == child);
 		p.Spawn(new Vector3(Player.transform.position.x + ahead - c.localPosition.x, p.transform.position.y, 0f));
 		return c.gameObject;
-	}
-
-	// What the commands print (the popups only log).
-	static string Log(params string[] commands)
-	{
-		TextWriter old = Console.Out;
-		var sw = new StringWriter();
-		Console.SetOut(sw);
-		try { Play(commands); } finally { Console.SetOut(old); }
-		return sw.ToString();
 	}
 
 	// Dies and waits out the slow motion and the delay before the death panels.

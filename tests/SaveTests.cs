@@ -52,10 +52,10 @@ public class SaveTests : GameTest
 		PlayerHealth health = GameController.instance.player.GetComponent<PlayerHealth>();
 		health.TakeDamage(100);
 		Play("wait 6");
-		Assert.Contains("Please wait video end", MenuTests.Log("click btRebornByAds"));
+		Assert.Contains("Please wait video end", Log("click btRebornByAds"));
 		Assert.True(health.isDeath);
 		Play("click PanelReborn/btNotNow", "click PanelGameOver/btRestart");
-		Assert.Contains("Please wait video end", MenuTests.Log("click btTry"));
+		Assert.Contains("Please wait video end", Log("click btTry"));
 		Assert.Equal(PlayerName.Kenshin, GameManager.instance.playingCharacter);
 
 		RocketRewardAds.testResult = ShowResult.Finished;
@@ -75,7 +75,7 @@ public class SaveTests : GameTest
 	{
 		StoreStandIn.paid = true;
 		Play("click btTouchToPlay", "wait 2");
-		Assert.Contains("Purchase completed", MenuTests.Log("click btBuySoul"));
+		Assert.Contains("Purchase completed", Log("click btBuySoul"));
 		Assert.Equal("10", MainMenuUIController.instance.pnlMainMenu.txtSoulNumber.text);
 
 		Play("click btUpgrade", "wait 1.5", "toggle tgWorgen");
