@@ -94,11 +94,11 @@ public class QuestManager : MonoBehaviour
 		if (listQuest.Count > 0)
 		{
 			currentTrackingQuest = listQuest[_currentQuestIndex];
-		}
 
-		// Only this quest is subscribed, so it is the only one whose sub quests receive value
-		// changes.
-		currentTrackingQuest.StartTracking();
+			// Only this quest is subscribed, so it is the only one whose sub quests receive value
+			// changes.
+			currentTrackingQuest.StartTracking();
+		}
 	}
 
 	void OnDestroy()

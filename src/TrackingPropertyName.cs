@@ -18,5 +18,6 @@ public enum TrackingPropertyName
 	WakeUpBossSlenderCount,
 	WakeUpBossMedusaCount,
 	UsingSkillCount,
-	DestroyTrapCount
+	DestroyTrapCount,
+	WakeUpBossHorseManCount
 }

@@ -110,6 +110,17 @@ public class HeroTests : GameTest
 		hits = EnemyAhead(3.5f);
 		Play("click btBaseAttack", "wait 0.3");
 		Assert.Equal(new[] { data.baseAttack.damage }, hits);
+
+		// Mana for a second Wrath from base-attack hits; it strikes the enemy that the first one struck last.
+		skills.playerStatus.ApplyEffect(PlayerEffectType.ProtectBySkill);
+		for (int i = 0; i < 13; i++)
+		{
+			EnemyAhead(3.5f);
+			Play("click btBaseAttack", "wait 0.5");
+		}
+		hits = EnemyAhead(7f);
+		Play("click btSkill2", "wait 1");
+		Assert.Equal(new[] { data.skill2.damage }, hits);
 	}
 
 	[Fact]

@@ -335,6 +335,11 @@ public class PartsTests : GameTest
 		Play("wait 1.5");
 		Assert.False(flash.isActiveSkill);
 		Assert.Equal(new Vector3(0f, -2f, 0f), flash.transform.position);
+		// Out of time on the frame that finds a target: it goes back without another flash.
+		flash.skillWaitTime = 0f;
+		flash.isActiveSkill = true;
+		Play("wait 0.05");
+		Assert.Equal(EdgerSkill3.FlashState.Despawn, flash.currentState);
 
 		MessageManager.Broadcast<GameObject, PoolKey, int>(MessageName.SpawnEnemy, zeus.gameObject, PoolKey.EnemyProjectile, 2);
 		Assert.False(pool.transform.GetChild(0).gameObject.activeSelf);

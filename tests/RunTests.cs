@@ -95,7 +95,13 @@ public class RunTests : GameTest
 	[Fact]
 	public void Job7_WavesSpeedUpItemsKeepComingThenBossThenPortal()
 	{
-		StartRun();
+		PlayerPrefManager.SetTutorialStep(TutorialStep.Completed);
+		Play("click btFight", "click btFight");
+		// The sky, the layer that moves with the camera, keeps its place in front of it from the first frame.
+		Transform sky = Panel<ParallaxController>().followers[0].backgrounds[0].transform;
+		float skyOffset = sky.position.x - Camera.main.transform.position.x;
+		Play("wait 1");
+		Assert.Equal(skyOffset, sky.position.x - Camera.main.transform.position.x, 3);
 		Status.ApplyEffect(PlayerEffectType.ProtectBySkill);
 		bool platform = false, coins = false, item = false;
 		for (int i = 0; i < 22; i++)

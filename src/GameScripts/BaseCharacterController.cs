@@ -151,7 +151,7 @@ namespace GameScripts
 					ptcDustRun.Stop();
 					break;
 				case CharacterState.DoubleJump:
-					skeletonAnimation.state.SetEmptyAnimation(5,0);
+					skeletonAnimation.state.SetEmptyAnimation(doubleJumpAnimLayer,0);
 					break;
 			}
 		}
@@ -206,7 +206,9 @@ namespace GameScripts
 				case CharacterState.Fall:
 					if(_isCanDoubleJump && isJump) {
 						isJump = false;
-						currentState = CharacterState.DoubleJump;
+						if(isCanControlMove) {
+							currentState = CharacterState.DoubleJump;
+						}
 					} else if(isOnGround) {
 						currentState = CharacterState.Run;
 					}

@@ -40,8 +40,10 @@ namespace GameScripts
 
             // Within 0.1 of the idle position it detaches, broadcasts BossExplose, then
             // deactivates itself. Deactivating last lets the broadcast run while still active.
+            // Slow motion that has not run out yet ends here, since no update follows.
             if (Vector2.Distance(controller.m_Transform.localPosition, controller.localIdlePos) <= 0.1f)
             {
+                if (_bulletTimeOnDeath > 0) Time.timeScale = 1f;
                 controller.m_Transform.parent = null;
                 MessageManager.Broadcast<GameState>(MessageName.GameStateChange, GameState.BossExplose);
                 controller.gameObject.SetActive(false);

@@ -31,7 +31,7 @@ namespace GameScripts
             base.OnGameStateChange(gameState);
 
             if (gameState != GameState.AwakeBoss) { return; }
-            QuestManager.modifyPropertyValue(TrackingPropertyName.WakeUpBossSlenderCount, ModifyType.ADD, 1);
+            QuestManager.modifyPropertyValue(TrackingPropertyName.WakeUpBossHorseManCount, ModifyType.ADD, 1);
         }
 
         public override void OnDieState()

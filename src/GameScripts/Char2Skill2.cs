@@ -170,6 +170,7 @@ namespace GameScripts
             _currentDelayAttack = 0f;
             _currentDelayFindEnemy = 0f;
             _currentDelayDmg = 0f;
+            tfCurrentEnemy = null;
             tfCloud1.localPosition = Vector3.left * 17f;
             ClearLightning();
         }

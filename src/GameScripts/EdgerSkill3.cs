@@ -106,6 +106,7 @@ namespace GameScripts
                     if (_currentWaitTime >= skillWaitTime)
                     {
                         currentState = FlashState.Despawn;
+                        break;
                     }
                     _currentDelayTrackTarget -= Time.deltaTime;
                     if (_currentDelayTrackTarget <= 0f)

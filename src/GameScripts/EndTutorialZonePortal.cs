@@ -11,6 +11,7 @@ namespace GameScripts
         private Transform _camTransform;
         private float _camSizeX;
         private bool _inSpawnPos;
+        private bool _isEntered;
 
         private void Awake()
         {
@@ -32,6 +33,8 @@ namespace GameScripts
 
         private void OnTriggerEnter2D(Collider2D other)
         {
+            if (_isEntered) return;
+            _isEntered = true;
             CustomMessage.MessageManager.Broadcast<GameState>(CustomMessage.MessageName.GameStateChange,
                 GameState.SwitchStage);
             QuestManager.modifyPropertyValue(TrackingPropertyName.RunThroughPortalCount, ModifyType.ADD, 1);

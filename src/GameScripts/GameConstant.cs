@@ -98,7 +98,7 @@ namespace GameScripts
             var result = string.Empty;
 
             var minute = Mathf.Floor(timer / 60);
-            var second = timer % 60;
+            var second = Mathf.Floor(timer % 60);
 
             result = string.Format("{0:#00}:{1:00}", minute, second);
 

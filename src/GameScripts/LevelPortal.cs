@@ -13,6 +13,7 @@ namespace GameScripts
         private Transform _camTransform;
         private float _camSizeX;
         private bool _inSpawnPos;
+        private bool _isEntered;
 
         private void Awake()
         {
@@ -34,6 +35,8 @@ namespace GameScripts
 
         private void OnTriggerEnter2D(Collider2D other)
         {
+            if (_isEntered) return;
+            _isEntered = true;
             CustomMessage.MessageManager.Broadcast<GameState>(CustomMessage.MessageName.GameStateChange,
                 GameState.SwitchStage);
             QuestManager.modifyPropertyValue(TrackingPropertyName.RunThroughPortalCount, ModifyType.ADD, 1);

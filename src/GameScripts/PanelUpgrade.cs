@@ -482,7 +482,7 @@ namespace GameScripts
                     ownedCoin -= priceValue;
                     healthValue += 1;
                     PlayerPrefManager.SetCurrentHealth(_tempPlayerInfo.heroName, healthValue);
-                    Analytics.LogSpentCredit("upgradeSkill2", priceValue);
+                    Analytics.LogSpentCredit("upgradeHealth", priceValue);
                     break;
             }
             PlayerPrefManager.SetCoin(ownedCoin);

@@ -33,7 +33,7 @@ namespace GameScripts
 		public void ResetPos()
 		{
 			backgrounds[0].transform.localPosition = originPos;
-			lastFollowPos = originPos;
+			lastFollowPos = followTransform.position;
 			for (int i = 0; i < backgrounds.Length; i++)
 			{
 				Vector3 tempV = new Vector3(backgrounds[i].m_Transform.position.x + backgrounds[i].size.x + offsetMoveX, backgrounds[i].m_Transform.position.y, backgrounds[i].m_Transform.position.z);

@@ -254,7 +254,10 @@ namespace GameScripts
                     {
                         isJump = false;
 
-                        currentState = PlayerState.DoubleJump;
+                        if (isCanControlMove)
+                        {
+                            currentState = PlayerState.DoubleJump;
+                        }
                     }
                     else if (isOnGround)
                     {

@@ -393,14 +393,14 @@ namespace GameScripts
             if (playerHealth.isDeath)
                 return false;
 
-            return _currentSkill1Mana >= skillData.skill1.manaCost;
+            return _skill1Duration <= 0 && _currentSkill1Mana >= skillData.skill1.manaCost;
         }
         protected bool IsCanUseSkill2()
         {
             if (playerHealth.isDeath)
                 return false;
 
-            return _currentSkill2Mana >= skillData.skill2.manaCost;
+            return _skill2Duration <= 0 && _currentSkill2Mana >= skillData.skill2.manaCost;
         }
 
         /// <summary>
