@@ -10,7 +10,7 @@ using Spine.Unity;
 
 public static class Prefabs
 {
-	// Layers (GAPS.md "Layers"): solid ground and ledges 8 (the heroes' groundLayerMask), enemies 9.
+	// Layers: solid ground and ledges 8 (the heroes' groundLayerMask), enemies 9.
 	public const int GroundLayer = 8, EnemyLayer = 9, PlayerLayer = 10, PortalLayer = 14, SoulBoxLayer = 16;
 
 	// The pooled prefabs by key and the pool that holds them; rebuilt by RegisterAll after each Engine.Reset.

@@ -8,11 +8,11 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The four bosses (jobs 17-20) and the rules of the boss state machine they rest on.
+/// The four bosses and the rules of the boss state machine they rest on.
 /// </summary>
 public class BossTests : GameTest
 {
-	#region Jobs
+	#region Play
 
 	[Fact]
 	public void SlenderWakesFightsWithItsVolleyAndDies()

@@ -8,7 +8,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The rules the jobs rest on: messages, the bosses' state machine, the pools and the quests.
+/// The rules the game rests on: messages, the bosses' state machine, the pools and the quests.
 /// </summary>
 public class CoreTests : GameTest
 {

@@ -6,7 +6,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The five heroes' skills (jobs 12-16) played through the HUD buttons against the level's own enemies,
+/// The five heroes' skills played through the HUD buttons against the level's own enemies,
 /// and the SkillSystem rules they rest on: mana, cooldown, base attack blocking and the quest count.
 /// </summary>
 public class HeroTests : GameTest

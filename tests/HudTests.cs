@@ -7,7 +7,7 @@ using Valteren.Util;
 using Xunit;
 
 /// <summary>
-/// Jobs 21-24: the run's HUD and pause, quests, trying a hero after a run, portals.
+/// The run's HUD and pause, quests, trying a hero after a run, portals.
 /// </summary>
 public class HudTests : GameTest
 {

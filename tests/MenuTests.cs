@@ -5,11 +5,11 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// The menu jobs (JOBS.md 1-5), played through the host's typed commands.
+/// The menu, played through the host's typed commands.
 /// </summary>
 public class MenuTests : GameTest
 {
-	// Job 1: touch to play leads to the main menu; menu toggle, settings and credits and back,
+	// Touch to play leads to the main menu; menu toggle, settings and credits and back,
 	// achievements toast, Escape and back quit; back from a run the intro is skipped.
 	[Fact]
 	public void MainMenuSettingsCreditsAndQuit()
@@ -50,7 +50,7 @@ public class MenuTests : GameTest
 		Assert.True(MainMenuUIController.instance.isMainMenuShowing);
 	}
 
-	// Job 2: a locked hero is not played; unlock with coins and gems; the chosen hero is played;
+	// A locked hero is not played; unlock with coins and gems; the chosen hero is played;
 	// upgrades cost coins; too few coins opens the buy-coin popup; the in-app unlock is refused.
 	[Fact]
 	public void HeroScreenChoosesUnlocksAndUpgrades()
@@ -91,7 +91,7 @@ public class MenuTests : GameTest
 		Assert.False(PlayerPrefManager.CheckUnlockedPlayer(PlayerName.Thor));
 	}
 
-	// Job 3: items for 500 coins each, remembered; watch-ad coins and their cooldown; Fight takes the items.
+	// Items for 500 coins each, remembered; watch-ad coins and their cooldown; Fight takes the items.
 	[Fact]
 	public void StartShopSellsItemsAndFightTakesThem()
 	{
@@ -126,7 +126,7 @@ public class MenuTests : GameTest
 		Assert.False(hud.btHP.gameObject.activeSelf);
 	}
 
-	// Job 4: the store answers unpaid: no souls, no double reward, and the player is told.
+	// The store answers unpaid: no souls, no double reward, and the player is told.
 	[Fact]
 	public void MenuPurchasesAreRefusedByTheStore()
 	{
@@ -149,7 +149,7 @@ public class MenuTests : GameTest
 		Assert.True(menu.btBuyDoubleReward.gameObject.activeSelf);
 	}
 
-	// Job 5: the first-run tutorial points the way on the menu, the shop, the run and the hero screen; its step is saved.
+	// The first-run tutorial points the way on the menu, the shop, the run and the hero screen; its step is saved.
 	[Fact]
 	public void FirstRunTutorialPointsTheWayAndIsSaved()
 	{

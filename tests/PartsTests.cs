@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 25-28: parts that scene authors place, each built here in a small scene of its own and run once
+/// Parts that scene authors place, each built here in a small scene of its own and run once
 /// from its public entry.
 /// </summary>
 public class PartsTests : GameTest

@@ -8,8 +8,8 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// A run (jobs 6-11): score and saving, level pacing, movement, health and revive, items, enemies and traps;
-/// then the rules those jobs rest on.
+/// A run: score and saving, level pacing, movement, health and revive, items, enemies and traps;
+/// then the rules they rest on.
 /// </summary>
 public class RunTests : GameTest
 {
@@ -75,10 +75,10 @@ public class RunTests : GameTest
 		go.SetActive(true);
 	}
 
-	#region Jobs
+	#region Play
 
 	[Fact]
-	public void Job6_RunScoresItsDistanceAndHomeSavesDoubledCoins()
+	public void RunScoresItsDistanceAndHomeSavesDoubledCoins()
 	{
 		PlayerPrefManager.SetDoubleCoin(true);
 		StartRun();
@@ -93,7 +93,7 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
-	public void Job7_WavesSpeedUpItemsKeepComingThenBossThenPortal()
+	public void WavesSpeedUpItemsKeepComingThenBossThenPortal()
 	{
 		PlayerPrefManager.SetTutorialStep(TutorialStep.Completed);
 		Play("click btFight", "click btFight");
@@ -129,7 +129,7 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
-	public void Job8_TapJumpsTwiceThenTheHeroFallsAndLands()
+	public void TapJumpsTwiceThenTheHeroFallsAndLands()
 	{
 		StartRun();
 		Assert.Equal(PlayerController.PlayerState.Run, Player.currentState);
@@ -154,7 +154,7 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
-	public void Job9_DeathOffersReviveByCoinThenSoulRefusesTheAdThenGameOver()
+	public void DeathOffersReviveByCoinThenSoulRefusesTheAdThenGameOver()
 	{
 		PlayerPrefManager.SetCoin(600);
 		PlayerPrefManager.numberSoul = 3;
@@ -184,7 +184,7 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
-	public void Job10_ItemsCoinHealthMagnetShieldAndSoulBox()
+	public void ItemsCoinHealthMagnetShieldAndSoulBox()
 	{
 		PlayerPrefManager.SetCoin(1500);
 		StartRun("toggle tgHealth", "toggle tgMagnet", "toggle tgShield");
@@ -217,7 +217,7 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
-	public void Job11_BaseAttacksKillAMeleeEnemyAndBreakATrapForScoreAndCombo()
+	public void BaseAttacksKillAMeleeEnemyAndBreakATrapForScoreAndCombo()
 	{
 		StartRun();
 		PlaceAhead("PlatformMelee", "EnemyMelee", 6f);

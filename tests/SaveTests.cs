@@ -5,7 +5,7 @@ using Valteren.Util;
 using Xunit;
 
 /// <summary>
-/// Issue 7's rules: the save survives a relaunch; the played hero; the store and the ads refuse.
+/// The save's rules: it survives a relaunch; the played hero; the store and the ads refuse.
 /// </summary>
 public class SaveTests : GameTest
 {
