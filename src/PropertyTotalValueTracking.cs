@@ -11,31 +11,31 @@ public class PropertyTotalValueTracking
 
 	private int currentValue;
 
-	public void ModifyValue(TrackingPropertyName p, ModifyType t, int v)
+	public void ModifyValue(TrackingPropertyName propertyName, ModifyType type, int value)
 	{
-		if (name != p)
+		if (name != propertyName)
 		{
 			return;
 		}
 
-		switch (t)
+		switch (type)
 		{
 			case ModifyType.ADD:
-				currentValue += v;
+				currentValue += value;
 				break;
 			case ModifyType.SET:
-				currentValue = v;
+				currentValue = value;
 				break;
 			case ModifyType.HIGHEST:
-				if (currentValue < v)
+				if (currentValue < value)
 				{
-					currentValue = v;
+					currentValue = value;
 				}
 				break;
 			case ModifyType.LOWEST:
-				if (currentValue > v)
+				if (currentValue > value)
 				{
-					currentValue = v;
+					currentValue = value;
 				}
 				break;
 		}

@@ -43,7 +43,7 @@ public class Quest
 	///<summary>
 	///Call to modify value. Ex: when enemy killed with player, call modify with type = KILLED_ENEMY, value = 1
 	///</summary>
-	public void ModifyValue(TrackingPropertyName p, ModifyType type, int v)
+	public void ModifyValue(TrackingPropertyName propertyName, ModifyType type, int value)
 	{
 		// Once complete, further changes are ignored until GetData or ClearData resets the flag.
 		if (isComplete)
@@ -53,7 +53,7 @@ public class Quest
 
 		for (int i = 0; i < listSubQuest.Length; i++)
 		{
-			listSubQuest[i].ModifyValue(p, type, v);
+			listSubQuest[i].ModifyValue(propertyName, type, value);
 		}
 	}
 

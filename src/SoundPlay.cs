@@ -30,20 +30,20 @@ public class SoundPlay : MonoBehaviour
     {
         PlayOneShot(listAudio[soundIndex]);
     }
-    public void Play(AudioClip clip, bool isLopp = false)
+    public void Play(AudioClip clip, bool isLoop = false)
     {
         if (!AudioController.isAudioEnable) return;
 
         if (!gameObject.activeInHierarchy) return;
 
         _audioSource.clip = clip;
-        _audioSource.loop = isLopp;
+        _audioSource.loop = isLoop;
         _audioSource.Play();
     }
 
-    public void Play(int soundIndex, bool isLopp = false)
+    public void Play(int soundIndex, bool isLoop = false)
     {
-        Play(listAudio[soundIndex],isLopp);
+        Play(listAudio[soundIndex],isLoop);
     }
 
     public void StopSound()

@@ -85,7 +85,7 @@ public class SubQuest
 	///<summary>
 	///Call when a event occur. Ex: when a player kill a enemy, call event.
 	///</summary>
-	public void ModifyValue(TrackingPropertyName p, ModifyType type, int v)
+	public void ModifyValue(TrackingPropertyName propertyName, ModifyType type, int value)
 	{
 		if (isComplete)
 		{
@@ -94,14 +94,14 @@ public class SubQuest
 
 		// The sub quest completes only when every property passes after this change; with no
 		// properties it never completes here, although IsComplete returns true.
-		int listCount = 0;
+		int completedCount = 0;
 		for (int i = 0; i < listProperty.Length; i++)
 		{
-			listProperty[i].ModifyValue(p, type, v);
+			listProperty[i].ModifyValue(propertyName, type, value);
 			if (listProperty[i].IsComplete())
 			{
-				listCount++;
-				if (listCount == listProperty.Length)
+				completedCount++;
+				if (completedCount == listProperty.Length)
 				{
 					isComplete = true;
 					QuestManager.OnSubQuestComplete(this);

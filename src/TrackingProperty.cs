@@ -77,7 +77,7 @@ public class TrackingProperty
 	///Call when a action occur in the game like player jump, player shoot, player touch boss ...
 	///This method also check if the action related by calling modifier or not.
 	///</summary>
-	public void ModifyValue(TrackingPropertyName propertyName, ModifyType type, int v)
+	public void ModifyValue(TrackingPropertyName propertyName, ModifyType type, int value)
 	{
 		if (name != propertyName)
 		{
@@ -89,21 +89,21 @@ public class TrackingProperty
 		switch (type)
 		{
 			case ModifyType.ADD:
-				currentValue += v;
+				currentValue += value;
 				break;
 			case ModifyType.SET:
-				currentValue = v;
+				currentValue = value;
 				break;
 			case ModifyType.HIGHEST:
-				if (currentValue < v)
+				if (currentValue < value)
 				{
-					currentValue = v;
+					currentValue = value;
 				}
 				break;
 			case ModifyType.LOWEST:
-				if (currentValue > v)
+				if (currentValue > value)
 				{
-					currentValue = v;
+					currentValue = value;
 				}
 				break;
 		}

@@ -39,10 +39,9 @@ namespace CustomPool
 
         public Transform Spawn(PoolKey poolKey, Vector3 pos, Vector3 scaleSize, bool isActive = true)
         {
-            Transform t = null;
             // An unregistered key throws KeyNotFoundException. Scale and position are applied
             // before SetActive, so the object is placed before its final active state is set.
-            t = dicGameObjectPool[(int)poolKey].Spawn(false);
+            Transform t = dicGameObjectPool[(int)poolKey].Spawn(false);
             t.localScale = scaleSize;
             t.position = pos;
             t.gameObject.SetActive(isActive);
@@ -51,8 +50,7 @@ namespace CustomPool
 
         public Transform Spawn(PoolKey poolKey, Vector3 pos, bool isActive = true)
         {
-            Transform t = null;
-            t = dicGameObjectPool[(int)poolKey].Spawn(false);
+            Transform t = dicGameObjectPool[(int)poolKey].Spawn(false);
             t.position = pos;
             t.gameObject.SetActive(isActive);
             return t;

@@ -201,14 +201,14 @@ namespace GameScripts
 
 
 
-        private void OnHealthChange(int _currentHealth, int health)
+        private void OnHealthChange(int currentHealth, int maxHealth)
         {
-            if (_currentHealth <= 0 || _currentHealth == health) { return; }
+            if (currentHealth <= 0 || currentHealth == maxHealth) { return; }
 
-            OnHurt(_currentHealth, health);
+            OnHurt(currentHealth, maxHealth);
         }
 
-        protected virtual void OnHurt(int _currentHealth, int health)
+        protected virtual void OnHurt(int currentHealth, int maxHealth)
         {
             if (isIdle)
             {

@@ -55,11 +55,11 @@ namespace GameScripts
             ((SpineBaseState)fsm.currentState).OnAnimationComplete(entry);
         }
 
-        protected override void OnHurt(int _currentHealth, int health)
+        protected override void OnHurt(int currentHealth, int maxHealth)
         {
-            base.OnHurt(_currentHealth, health);
+            base.OnHurt(currentHealth, maxHealth);
 
-            float hpRate = (float)_currentHealth / health;
+            float hpRate = (float)currentHealth / maxHealth;
 
             if (hpRate < 0.2f)
             {
@@ -97,11 +97,11 @@ namespace GameScripts
 
         public void AttackSkill1(int indexSpawn)
         {
-            int rdOffsetY = UnityEngine.Random.Range(0, listRangeOffsetXAttackSkill1.Length);
+            int offsetIndex = UnityEngine.Random.Range(0, listRangeOffsetXAttackSkill1.Length);
 
 
             float x = _camTransform.position.x + _camSize.x + UnityEngine.Random.Range(1f, 1.5f) + 0.25f * indexSpawn;
-            float y = _camTransform.position.y + UnityEngine.Random.Range(listRangeOffsetXAttackSkill1[rdOffsetY].x, listRangeOffsetXAttackSkill1[rdOffsetY].y);
+            float y = _camTransform.position.y + UnityEngine.Random.Range(listRangeOffsetXAttackSkill1[offsetIndex].x, listRangeOffsetXAttackSkill1[offsetIndex].y);
             Vector3 spawnPos = new Vector3(x, y, 10);
 
             PoolGameObjectManager basePool = PoolManager.GetPool(PoolName.PoolEnemy);

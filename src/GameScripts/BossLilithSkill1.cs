@@ -29,8 +29,8 @@ namespace GameScripts
             if (_currentVelocity.x < 0 && other.gameObject.layer == 10)
             {
                 base.OnTriggerEnter2D(other);
-                BaseCharacterTakeDamage baseEnemyTakeDamage = other.GetComponent<BaseCharacterTakeDamage>();
-                baseEnemyTakeDamage.TakeDamage(damage);
+                BaseCharacterTakeDamage characterTakeDamage = other.GetComponent<BaseCharacterTakeDamage>();
+                characterTakeDamage.TakeDamage(damage);
 
                 Despawn();
             }
@@ -43,8 +43,8 @@ namespace GameScripts
             }
             else if (other.gameObject.layer == 13)
             {
-                Vector2 otherspeed = other.attachedRigidbody.velocity;
-                if (Mathf.Sign(otherspeed.x) == Mathf.Sign(m_Rigidbody2D.velocity.x)) { return; }
+                Vector2 otherVelocity = other.attachedRigidbody.velocity;
+                if (Mathf.Sign(otherVelocity.x) == Mathf.Sign(m_Rigidbody2D.velocity.x)) { return; }
 
                 InverseSpeed();
             }

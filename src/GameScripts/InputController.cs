@@ -6,7 +6,7 @@ namespace GameScripts
 {
     public class InputController : MonoBehaviour
     {
-        Touch t;
+        Touch _touch;
 
         public static bool isListenerInput { get; set; }
 
@@ -82,10 +82,10 @@ namespace GameScripts
 
             for (int i = 0; i < Input.touchCount; i++)
             {
-                t = Input.GetTouch(i);
-                if (t.phase == TouchPhase.Began)
+                _touch = Input.GetTouch(i);
+                if (_touch.phase == TouchPhase.Began)
                 {
-                    if (!EventSystem.current.IsPointerOverGameObject(t.fingerId))
+                    if (!EventSystem.current.IsPointerOverGameObject(_touch.fingerId))
                     {
                         isTouchBegan = true;
                     }

@@ -36,10 +36,10 @@ namespace GameScripts
 			lastFollowPos = followTransform.position;
 			for (int i = 0; i < backgrounds.Length; i++)
 			{
-				Vector3 tempV = new Vector3(backgrounds[i].m_Transform.position.x + backgrounds[i].size.x + offsetMoveX, backgrounds[i].m_Transform.position.y, backgrounds[i].m_Transform.position.z);
+				Vector3 nextPos = new Vector3(backgrounds[i].m_Transform.position.x + backgrounds[i].size.x + offsetMoveX, backgrounds[i].m_Transform.position.y, backgrounds[i].m_Transform.position.z);
 				if (i < backgrounds.Length - 1)
 				{
-					backgrounds[i + 1].m_Transform.localPosition = tempV;
+					backgrounds[i + 1].m_Transform.localPosition = nextPos;
 				}
 			}
 		}

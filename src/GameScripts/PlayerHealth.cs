@@ -39,7 +39,7 @@ namespace GameScripts
             CustomMessage.MessageManager.RemoveListener<GameState>(CustomMessage.MessageName.GameStateChange, OnGameStateChange);
         }
 
-        public void Healing(int h, bool restoreAll = false)
+        public void Healing(int amount, bool restoreAll = false)
         {
             if (restoreAll)
             {
@@ -47,7 +47,7 @@ namespace GameScripts
             }
             else
             {
-                _currentHealth += h;
+                _currentHealth += amount;
 
                 if(_currentHealth > _originHealth)
                 {

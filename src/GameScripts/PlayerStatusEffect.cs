@@ -16,11 +16,11 @@ namespace GameScripts
         /// This is a count, not a flag, so two overlapping skills each add and remove their own
         /// hold without cancelling each other.
         /// </summary>
-        private int _isProtectedBySkillCount;
+        private int _protectBySkillCount;
         private float _currentMagnetEffectDuration;
         private float _currentProtectByItemDuration;
 
-        public bool isProtected { get { return _currentProtectByItemDuration > 0 || _isProtectedBySkillCount > 0; } }
+        public bool isProtected { get { return _currentProtectByItemDuration > 0 || _protectBySkillCount > 0; } }
 
         private void Awake()
         {
@@ -69,7 +69,7 @@ namespace GameScripts
                     break;
 
                 case PlayerEffectType.ProtectBySkill:
-                    _isProtectedBySkillCount++;
+                    _protectBySkillCount++;
                     break;
 
                 case PlayerEffectType.ProtectByItem:
@@ -85,9 +85,9 @@ namespace GameScripts
             {
                 case PlayerEffectType.ProtectBySkill:
                     // Stops at zero, so an extra removal cannot push the count negative.
-                    if (_isProtectedBySkillCount > 0)
+                    if (_protectBySkillCount > 0)
                     {
-                        _isProtectedBySkillCount--;
+                        _protectBySkillCount--;
                     }
                     break;
             }
@@ -96,7 +96,7 @@ namespace GameScripts
         public void ResetValue()
         {
             _currentProtectByItemDuration = 0;
-            _isProtectedBySkillCount = 0;
+            _protectBySkillCount = 0;
 
             _currentMagnetEffectDuration = 0;
             gojMagetTrigger.SetActive(false);

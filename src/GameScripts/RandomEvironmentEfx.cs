@@ -19,11 +19,11 @@ namespace GameScripts
 
         private void RandomEfxEnvironment()
         {
-            int rd = Random.Range(-1, arrEfxEnvironment.Length);
+            int activeIndex = Random.Range(-1, arrEfxEnvironment.Length);
 
             for (int i = 0; i < arrEfxEnvironment.Length; i++)
             {
-                if (i == rd)
+                if (i == activeIndex)
                 {
                     arrEfxEnvironment[i].gameObject.SetActive(true);
                 }

@@ -27,8 +27,8 @@ namespace GameScripts
                 case DamageMessageType.PlayerTakenDamage:
                     for (int index = 0; index < numColliders; index++)
                     {
-                        BaseCharacterTakeDamage baseEnemyTakeDamage = effectedColliders[index].GetComponent<BaseCharacterTakeDamage>();
-                        baseEnemyTakeDamage.TakeDamage(damage);
+                        BaseCharacterTakeDamage characterTakeDamage = effectedColliders[index].GetComponent<BaseCharacterTakeDamage>();
+                        characterTakeDamage.TakeDamage(damage);
                     }
                     break;
                 case DamageMessageType.EnemyTakenDamage:

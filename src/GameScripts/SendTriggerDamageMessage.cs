@@ -18,8 +18,8 @@ namespace GameScripts
                 case DamageMessageType.PlayerTakenDamage:
                     if (other.gameObject.layer == 10)
                     {
-                        BaseCharacterTakeDamage baseEnemyTakeDamage = other.GetComponent<BaseCharacterTakeDamage>();
-                        baseEnemyTakeDamage.TakeDamage(damage);
+                        BaseCharacterTakeDamage characterTakeDamage = other.GetComponent<BaseCharacterTakeDamage>();
+                        characterTakeDamage.TakeDamage(damage);
                     }
                     break;
             }
