@@ -41,14 +41,14 @@ namespace GameScripts
 
             // The collider on the mask layer must carry BaseItemCollect.
             other.GetComponent<BaseItemCollect>().CollectItem(itemType);
-            if (collectEfxKey != 0)
+            if (collectEfxKey != PoolKey.None)
             {
                 PoolManager.GetPool(PoolName.PoolEfx).Spawn(collectEfxKey, m_Transform.position + Vector3.right, true);
             }
             
-            // A poolKey of 0 marks an item inside a group. It is only hidden, so GroupCoinItem can
+            // A poolKey of None marks an item inside a group. It is only hidden, so GroupCoinItem can
             // turn it on again.
-            if (poolKey == 0)
+            if (poolKey == PoolKey.None)
             {
                 gameObject.SetActive(false);
             }

@@ -51,7 +51,7 @@ namespace GameScripts
                 return 3000;
             }
 
-            if (currentHealth < coinPerGem)
+            if (currentHealth < 20)
             {
                 return 5000;
             }

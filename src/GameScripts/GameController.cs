@@ -35,7 +35,7 @@ namespace GameScripts
             instance = this;
             DontDestroyOnLoad(gameObject);
 
-            PlayerName currentPlayer = (PlayerName)GameManager.instance.playingCharacter;
+            PlayerName currentPlayer = GameManager.instance.playingCharacter;
             Debug.Log($"get currentPlayer{currentPlayer}");
             Transform playerPrefab = Resources.Load<Transform>($"Players/Player_{(int)currentPlayer}");
             // The player is created under this object and kept inactive until GameState.GameStart
@@ -77,7 +77,7 @@ namespace GameScripts
                 _combo = value;
                 QuestManager.modifyPropertyValue(TrackingPropertyName.HighestCombo, ModifyType.HIGHEST, value);
                 comboCount ++;
-                _comboScore += _combo * 10;
+                _comboScore += _combo * GameConstant.scorePerCombo;
             }
         }
 
@@ -113,9 +113,9 @@ namespace GameScripts
         {
             int total = 0;
             total += (int)metterRun;
-            total += unitKillCount * 10;
-            total += trapKillCount * 10;
-            total += bossKillCount * 100;
+            total += unitKillCount * GameConstant.scorePerUnitKill;
+            total += trapKillCount * GameConstant.scorePerTrapDestroy;
+            total += bossKillCount * GameConstant.scorePerBossKill;
             total += _comboScore;
             return total;
         }
@@ -141,7 +141,7 @@ namespace GameScripts
         void ResetValue()
         {
             level = 0;
-            gameSpeed = 5f;
+            gameSpeed = GameConstant.startGameSpeed;
             _isPlayerDie = false;
             rebornCount = 0;
             rebornByCoin = 0;
@@ -231,7 +231,7 @@ namespace GameScripts
             if (_isPlayerDie)
             {
                 // After 100 revivals the game-over panel replaces the revive offer.
-                if (rebornCount >= 100) {
+                if (rebornCount >= GameConstant.maxRebornNumber) {
                     GamePlayUIController.instance.pnlGameOver.OnShow();
                 }
                 else {

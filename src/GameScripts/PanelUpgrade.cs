@@ -331,7 +331,7 @@ namespace GameScripts
                 case 3:
                     int healthValue = PlayerPrefManager.GetCurrentHealth(_tempPlayerInfo.heroName);
                     txtCurrentHealthNumber.text = healthValue.ToString();
-                    if (healthValue < 30)
+                    if (healthValue < GameConstant.maxHealth)
                     {
                         txtPriceUpgradeHealth.text = GameConstant.GetCurrentPriceUpgradeHealth(healthValue).ToString();
                         btUpgradeHealth.gameObject.SetActive(true);
@@ -342,7 +342,7 @@ namespace GameScripts
                         btUpgradeHealth.gameObject.SetActive(false);
                         gojMaxUpgradeHealth.SetActive(true);
                     }
-                    imgProgressUpgradeHealth.fillAmount = Mathf.Clamp01((float)healthValue / 30f);
+                    imgProgressUpgradeHealth.fillAmount = Mathf.Clamp01((float)healthValue / GameConstant.maxHealth);
                     break;
             }
         }

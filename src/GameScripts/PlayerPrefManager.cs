@@ -102,18 +102,18 @@ namespace GameScripts
         public static int GetCurrentHealth(PlayerName playerName)
         {
             int originHealth = GameConstant.originChar0Health;
-            switch ((int)playerName)
+            switch (playerName)
             {
-                case 1:
+                case PlayerName.Edger:
                     originHealth = GameConstant.originChar1Health;
                     break;
-                case 2:
+                case PlayerName.Thor:
                     originHealth = GameConstant.originChar2Health;
                     break;
-                case 3:
+                case PlayerName.Kenshin:
                     originHealth = GameConstant.originChar3Health;
                     break;
-                case 4:
+                case PlayerName.Worgen:
                     originHealth = GameConstant.originChar4Health;
                     break;
             }

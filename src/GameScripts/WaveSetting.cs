@@ -16,13 +16,13 @@ namespace GameScripts
         }
         public float delaySpawnPlatform {
             get {
-                return Random.Range(distanceBetweenPlatform.x, distanceBetweenPlatform.y) / 7;
+                return Random.Range(distanceBetweenPlatform.x, distanceBetweenPlatform.y) / GameConstant.gameSpeedForCalWaveTime;
             }
         }
 
         public void  GetWaveDuration()
         {
-            currentWaveDuration = waveLength/7;
+            currentWaveDuration = waveLength/GameConstant.gameSpeedForCalWaveTime;
         }
     }
 }
