@@ -39,5 +39,3 @@ public class FSMManager
         currentState.OnUpdate();
     }
 }
-
-namespace Debugs { }

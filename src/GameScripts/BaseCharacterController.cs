@@ -125,7 +125,7 @@ namespace GameScripts
 						+ Vector3.right * 0.8f + Vector3.up * 0.75f, true);
 
 					m_Rigidbody2D.velocity = Vector2.up * doubleJumpVelocity;
-					QuestManager.modifyPropertyValue.Invoke(TrackingPropertyName.DoubleJumpCount, ModifyType.ADD, 1);
+					QuestManager.modifyPropertyValue(TrackingPropertyName.DoubleJumpCount, ModifyType.ADD, 1);
 					break;
 				case CharacterState.Fall:
 					if(isCanControlAnimation) {

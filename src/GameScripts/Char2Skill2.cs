@@ -47,7 +47,7 @@ namespace GameScripts
 
         void Update()
         {
-            if (isCanAttack == false)
+            if (!isCanAttack)
             {
                 return;
             }

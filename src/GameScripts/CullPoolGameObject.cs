@@ -10,7 +10,7 @@ namespace GameScripts
 
 		public override void Despawn()
 		{
-			PoolManager.GetPool(poolName).Despawn(poolKey, this.transform);
+			PoolManager.GetPool(poolName).Despawn(poolKey, transform);
 		}
 	}
 }

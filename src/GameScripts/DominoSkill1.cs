@@ -59,8 +59,8 @@ namespace GameScripts
         private float _baseAttackTime = 0.1f;
         private float offsetX = 3f;
         private float dartsAttackDegree = 90f;
-        private DominoSkill1.NinjutsuState _currentNinjutsuState = NinjutsuState.FastMove;
-        public DominoSkill1.NinjutsuState currentNinjutsuState
+        private NinjutsuState _currentNinjutsuState = NinjutsuState.FastMove;
+        public NinjutsuState currentNinjutsuState
         {
             get { return _currentNinjutsuState; }
             set
@@ -73,7 +73,7 @@ namespace GameScripts
                 OnEnterNinjutsuState(value);
             }
         }
-        private void OnEnterNinjutsuState(DominoSkill1.NinjutsuState enterState)
+        private void OnEnterNinjutsuState(NinjutsuState enterState)
         {
             _currentNinjutsuState = enterState;
             switch (enterState)
@@ -86,7 +86,7 @@ namespace GameScripts
                     break;
             }
         }
-        private void OnExitNinjutsuState(DominoSkill1.NinjutsuState exitState)
+        private void OnExitNinjutsuState(NinjutsuState exitState)
         {
             switch (exitState)
             {
@@ -111,7 +111,7 @@ namespace GameScripts
                     }
                     break;
                 case NinjutsuState.Despawn:
-                    if (efxSpawnAndDeathPrefab.isPlaying == false)
+                    if (!efxSpawnAndDeathPrefab.isPlaying)
                     {
                         gameObject.SetActive(false);
                     }

@@ -40,10 +40,10 @@ namespace GameScripts
             GameObject[]  objList = FindObjectsOfType(typeof(GameObject)) as GameObject[];
             foreach (GameObject item in objList)
             {
-                Debug.Log("GamePlayUIController name ------------" + item.gameObject.name);
+                Debug.Log("GamePlayUIController name ------------" + item.name);
                 // A Text can be reached from several ancestors; once translated it matches no
                 // English key, so later visits leave it unchanged.
-                Text[] subList = item.gameObject.GetComponentsInChildren<Text>(true);
+                Text[] subList = item.GetComponentsInChildren<Text>(true);
                 for (int j=0;j < subList.Length; j++)
                 {
                     Debug.Log("GamePlayUIController text -------------" + subList[j].text);

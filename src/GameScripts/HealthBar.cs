@@ -13,7 +13,7 @@ namespace GameScripts
 
 		public void UpdateHealth(int currentHealth, int originHealth)
 		{
-			imgHealthBar.fillAmount = (float) currentHealth / (float)originHealth;
+			imgHealthBar.fillAmount = (float) currentHealth / originHealth;
 		}
 	}
 }

@@ -25,7 +25,7 @@ public class PanelIntroduce : MonoBehaviour {
 
     void OnClickPlay() {
         AudioController.SoundClickButton();
-        MainMenuUIController.instance.MoveFromTopToMainMenu(null);
+        MainMenuUIController.instance.MoveFromTopToMainMenu();
         StartCoroutine(OnIntroduceComplete());
     }
 

@@ -40,7 +40,7 @@ namespace GameScripts
         /// Counts the active skills that block the base attack. The button is re-enabled only when
         /// this is zero and the cooldown has run out.
         /// </summary>
-        private int _isDisableBaseAttackBySkill;
+        private int _disableBaseAttackBySkillCount;
 
         protected virtual void Awake()
         {
@@ -64,7 +64,7 @@ namespace GameScripts
 
         protected virtual void Start()
         {
-            playerController.skeletonAnimation.state.Event += new AnimationState.TrackEntryEventDelegate(HandleEvent);
+            playerController.skeletonAnimation.state.Event += HandleEvent;
 
             ResetValue();
         }
@@ -75,9 +75,9 @@ namespace GameScripts
             InputController.bt1 -= UseSkill1;
             InputController.bt2 -= UseSkill2;
 
-            // Removing a freshly built delegate works because delegates compare equal by target
+            // Removing by method group works because delegates compare equal by target
             // and method.
-            playerController.skeletonAnimation.state.Event -= new AnimationState.TrackEntryEventDelegate(HandleEvent);
+            playerController.skeletonAnimation.state.Event -= HandleEvent;
 
             MessageManager.RemoveListener<GameState>(MessageName.GameStateChange, OnGameStateChange);
         }
@@ -117,7 +117,7 @@ namespace GameScripts
         {
             _skill1Duration = 0;
             _skill2Duration = 0;
-            _isDisableBaseAttackBySkill = 0;
+            _disableBaseAttackBySkillCount = 0;
 
             _baseAttackCooldown = skillData.baseAttack.coolDown;
             // Mana starts equal to the cost, so both skills are ready at the start of a run.
@@ -172,7 +172,7 @@ namespace GameScripts
 
                 if (_currentBaseAttackCooldown <= 0)
                 {
-                    if (_isDisableBaseAttackBySkill == 0)
+                    if (_disableBaseAttackBySkillCount == 0)
                     {
                         GamePlayUIController.instance.pnlGamePlay.SetBaseAttackInteractable(true);
                     }
@@ -184,23 +184,23 @@ namespace GameScripts
         {
             if (String.CompareOrdinal(e.data.name, eventAttack) == 0)
             {
-                bool levelAttack = true;
+                bool doBaseAttack = true;
 
                 // While such a skill lasts, its attack replaces the base hit. If both skills
                 // qualify, both fire and the base hit is skipped.
                 if (_skill1Duration > 0 && skillData.skill1.triggerType == SkillInfo.TriggerType.TriggerByBaseAttack)
                 {
                     AttackSkill1();
-                    levelAttack = false;
+                    doBaseAttack = false;
                 }
 
                 if (_skill2Duration > 0 && skillData.skill2.triggerType == SkillInfo.TriggerType.TriggerByBaseAttack)
                 {
                     AttackSkill2();
-                    levelAttack = false;
+                    doBaseAttack = false;
                 }
 
-                if (levelAttack)
+                if (doBaseAttack)
                 {
                     BaseAttack();
                 }
@@ -221,8 +221,8 @@ namespace GameScripts
                     playerController.isCanControlMove = true;
                     if (!skillData.skill1.canUseWithBaseAttack)
                     {
-                        _isDisableBaseAttackBySkill--;
-                        if (_isDisableBaseAttackBySkill == 0 && _currentBaseAttackCooldown <= 0)
+                        _disableBaseAttackBySkillCount--;
+                        if (_disableBaseAttackBySkillCount == 0 && _currentBaseAttackCooldown <= 0)
                         {
                             GamePlayUIController.instance.pnlGamePlay.SetBaseAttackInteractable(true);
                         }
@@ -238,8 +238,8 @@ namespace GameScripts
                     playerController.isCanControlMove = true;
                     if (!skillData.skill2.canUseWithBaseAttack)
                     {
-                        _isDisableBaseAttackBySkill--;
-                        if (_isDisableBaseAttackBySkill == 0 && _currentBaseAttackCooldown <= 0)
+                        _disableBaseAttackBySkillCount--;
+                        if (_disableBaseAttackBySkillCount == 0 && _currentBaseAttackCooldown <= 0)
                         {
                             GamePlayUIController.instance.pnlGamePlay.SetBaseAttackInteractable(true);
                         }
@@ -311,7 +311,7 @@ namespace GameScripts
             playerController.isCanControlMove = !skillData.skill1.isControlMove;
             if (!skillData.skill1.canUseWithBaseAttack)
             {
-                _isDisableBaseAttackBySkill++;
+                _disableBaseAttackBySkillCount++;
                 GamePlayUIController.instance.pnlGamePlay.SetBaseAttackInteractable(false);
             }
             if (skillData.skill1.invincibleDuringUse)
@@ -340,7 +340,7 @@ namespace GameScripts
             playerController.isCanControlMove = !skillData.skill2.isControlMove;
             if (!skillData.skill2.canUseWithBaseAttack)
             {
-                _isDisableBaseAttackBySkill++;
+                _disableBaseAttackBySkillCount++;
                 GamePlayUIController.instance.pnlGamePlay.SetBaseAttackInteractable(false);
             }
             if (skillData.skill2.invincibleDuringUse)
@@ -407,10 +407,10 @@ namespace GameScripts
         /// Each call fills both skills by the same amount. Mana is not capped, so overlay ratios
         /// can exceed 1.
         /// </summary>
-        private void RestoreMana(float m)
+        private void RestoreMana(float amount)
         {
-            _currentSkill1Mana += m;
-            _currentSkill2Mana += m;
+            _currentSkill1Mana += amount;
+            _currentSkill2Mana += amount;
 
             if (_currentSkill1Mana >= skillData.skill1.manaCost)
             {
